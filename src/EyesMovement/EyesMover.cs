@@ -2,8 +2,8 @@
  * Drives the eyes every frame. LookAtContainer gives a smoothed world gaze direction, and when
  * that direction has barely changed for long enough, IdleMover supplies small random drift
  * instead. The chosen change is eased into an acceleration and passed to the assigned IMover
- * together with the world and local directions. Start creates the container and initialises the
- * mover, so it must run before LateUpdate or any LookAt call.
+ * together with the world and local directions. Awake creates the container, so LookAt works from
+ * any Start; Start initialises the mover.
  */
 using UnityEngine;
 using EyesMovement.Movers;
@@ -49,11 +49,15 @@ namespace EyesMovement
 			}
 		}
 
+		void Awake()
+		{
+			lookAtContainer = new LookAtContainer(head, lookAtSpeed, lookAtMaxAngle, lookAtReturnDuration);
+		}
+
 		void Start()
 		{
 			mover.Init();
 			prevDir = head.forward;
-			lookAtContainer = new LookAtContainer(head, lookAtSpeed, lookAtMaxAngle, lookAtReturnDuration);
 			idleMover = new IdleMover(idleSettings);
 		}
 

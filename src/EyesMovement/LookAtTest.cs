@@ -1,5 +1,5 @@
 /*
- * Scene helper that aims an EyesMover at a serialized transform on Awake. It also offers
+ * Scene helper that aims an EyesMover at a serialized transform on Start. It also offers
  * context-menu commands to look at that transform, look at a fixed position, or forget the target.
  */
 using UnityEngine;
@@ -12,12 +12,12 @@ namespace EyesMovement
 		[SerializeField] private Vector3 targetPos;
 		[SerializeField] private EyesMover mover;
 
-		public void Awake()
+		public void Start()
 		{
 			LookAtTransform();
 		}
 
-		[ContextMenu("Look At Position")]
+		[ContextMenu("Look At Transform")]
 		public void LookAtTransform()
 		{
 			mover.LookAt(target);
