@@ -117,7 +117,7 @@ public static class Host
 				Menu(test, command);
 			}
 			Run(seconds, character);
-			Print(command ?? "tracking");
+			Print(command ?? "no command");
 		}
 		void Print(string what) => Console.WriteLine($"{Time.time:F2} s, {what}: " + (uv
 			? $"offset {material.mainTextureOffset}"

@@ -98,7 +98,8 @@ namespace UnityEngine
 		private static float Degrees(double radians)
 		{
 			float degrees = (float)(radians / Mathf.Deg2Rad) % 360f;
-			return degrees < 0f ? degrees + 360f : degrees;
+			degrees = degrees < 0f ? degrees + 360f : degrees;
+			return degrees < 360f ? degrees : 0f;
 		}
 
 		// Aims Z along forward while keeping Y up, so it never rolls.
