@@ -10,10 +10,13 @@ public class MutantTests
 	private readonly Ixvino.Ixvino mod;
 	private readonly GameObject creature;
 	private readonly Transform player;
+	private readonly string listing;
 
 	public MutantTests()
 	{
-		mod = Host.LoadMod(false);
+		Ixvino.Ixvino loaded = null;
+		listing = Output.Capture(() => loaded = Host.LoadMod(false));
+		mod = loaded;
 		creature = Host.Creature(mod);
 		player = mainscript.M.player.transform;
 	}
@@ -52,7 +55,7 @@ public class MutantTests
 	[Fact]
 	public void LoaderListsTheModAndLoadSpawnsTheCreatureHidden()
 	{
-		Assert.Contains("Mod: Mutant Monster Mod 1.0 by Sam Doe (MutantMonster)", Output.Capture(() => Host.LoadMod(false)));
+		Assert.Contains("Mod: Mutant Monster Mod 1.0 by Sam Doe (MutantMonster)", listing);
 		Assert.False(creature.activeSelf);
 		Assert.NotNull(creature.GetComponent<Animator>());
 		AssertSpawnedNearThePlayer();
