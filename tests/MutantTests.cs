@@ -71,6 +71,12 @@ public class MutantTests
 		Assert.Matches("^g([1-9]|1[0-9]|2[01])$", creature.GetComponent<AudioSource>().clip.name);
 		Play(Host.FrameTime, false);
 		Assert.False(creature.activeSelf);
+		Vector3 hidden = creature.transform.position;
+		player.position = hidden + new Vector3(0f, -10f, 20f);
+		creature.GetComponent<AudioSource>().clip = null;
+		Play(15f, false);
+		Assert.Equal(hidden, creature.transform.position);
+		Assert.Null(creature.GetComponent<AudioSource>().clip);
 	}
 
 	[Fact]

@@ -268,7 +268,8 @@ namespace Ixvino
                 }
             }
 
-            if (monsterInstance != null)
+            // A hidden creature does nothing until the flag shows it again.
+            if (monsterInstance != null && monsterInstance.activeSelf)
             {
                 // Nights 3, 6 and 9 are hunts; nights 1, 2, 4 and 5 are watch-only.
                 if (daysPast % 3 == 0)
