@@ -21,16 +21,16 @@ public class DynamicBonePlaneCollider : DynamicBoneColliderBase
 		switch (m_Direction)
 		{
 		case Direction.X:
-			normal = base.transform.right;
+			normal = transform.right;
 			break;
 		case Direction.Y:
-			normal = base.transform.up;
+			normal = transform.up;
 			break;
 		case Direction.Z:
-			normal = base.transform.forward;
+			normal = transform.forward;
 			break;
 		}
-		Vector3 position = base.transform.TransformPoint(m_Center);
+		Vector3 position = transform.TransformPoint(m_Center);
 		m_Plane.SetNormalAndPosition(normal, position);
 	}
 
@@ -58,7 +58,7 @@ public class DynamicBonePlaneCollider : DynamicBoneColliderBase
 
 	private void OnDrawGizmosSelected()
 	{
-		if (base.enabled)
+		if (enabled)
 		{
 			// Prepare runs again here so that the gizmo matches the transform even when the game
 			// is not playing.
@@ -71,8 +71,8 @@ public class DynamicBonePlaneCollider : DynamicBoneColliderBase
 			{
 				Gizmos.color = Color.magenta;
 			}
-			Vector3 vector = base.transform.TransformPoint(m_Center);
-			Gizmos.DrawLine(vector, vector + m_Plane.normal);
+			Vector3 position = transform.TransformPoint(m_Center);
+			Gizmos.DrawLine(position, position + m_Plane.normal);
 		}
 	}
 }
