@@ -131,8 +131,8 @@ namespace Ixvino
             else if (distance <= 2)
             {
                 // This branch is reached only on foot within 1 unit, because the first branch
-                // takes any larger distance. The ended flag makes the kill run once, and the shown
-                // code never clears it.
+                // takes any larger distance. The ended flag makes the kill run once, and nothing
+                // clears it.
                 blendToAnimFloat("Forward", 0f);
                 if (!ended)
                 {
